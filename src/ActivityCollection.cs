@@ -44,16 +44,34 @@ namespace WELDEREX.Flow.Kernel
         protected override void InsertItem(int index, Activity item)
         {
             checkDuplicate(item);
+            joinOwner(item);
             base.InsertItem(index, item);
         }
         protected override void SetItem(int index, Activity item)
         {
             checkDuplicate(item);
+            joinOwner(item);
             base.SetItem(index, item);
         }
 
         private void checkDuplicate(Activity item)
         {
+            if (!string.IsNullOrEmpty(item.Name) && this[item.Name] != null)
+            {
+                throw new ArgumentException(string.Format(Properties.Resources.ActivityCollection_DuplicateName, item.Name));
+            }
+        }
+
+        /// <summary>
+        /// Joins an activity taken in to the owning builder; a collection without one leaves it as is.
+        /// </summary>
+        private void joinOwner(Activity item)
+        {
+            if (owner != null)
+            {
+                item.Owner = owner;
+                item.Builder = owner;
+            }
         }
 
         /// <summary>

@@ -24,6 +24,15 @@ namespace WELDEREX.Flow.Kernel
         public CompositeCondition() : base() { }
 
         /// <summary>
+        /// 以一组条件构造复合条件，设计器序列化时经<see cref="System.ComponentModel.Design.Serialization.InstanceDescriptor"/>调用。
+        /// </summary>
+        public CompositeCondition(Condition[] conditions) : base()
+        {
+            foreach (Condition cond in conditions)
+                conds.Add(cond);
+        }
+
+        /// <summary>
         /// 条件所属的<see cref="IProcessflow"/>对象。
         /// </summary>
         [Browsable(false)]

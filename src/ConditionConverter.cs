@@ -94,13 +94,13 @@ namespace WELDEREX.Flow.Kernel
             {
                 return (CompositeCondition)value;
             }
-            // Relies on a CompositeCondition constructor taking a CompositeCondition; if there is
-            // none, GetConstructor returns null. A value that is not a CompositeCondition makes
-            // the cast throw.
+            // Rebuilt through the CompositeCondition constructor that takes the child conditions;
+            // the operator is not carried. A value that is not a CompositeCondition makes the
+            // cast throw.
             if (destType == typeof(InstanceDescriptor))
             {
                 return new InstanceDescriptor(
-                    typeof(CompositeCondition).GetConstructor(new Type[] { typeof(CompositeCondition) }),
+                    typeof(CompositeCondition).GetConstructor(new Type[] { typeof(Condition[]) }),
                     new object[] { ((CompositeCondition)value).Conditions.GetValues() }, true);
             }
             if (destType == typeof(string))

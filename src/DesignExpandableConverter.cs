@@ -43,7 +43,7 @@ namespace WELDEREX.Flow.Kernel
         public object GetEditor(Type editorBaseType) { return TypeDescriptor.GetEditor(this, editorBaseType, true); }
         #endregion
         #region public method GetPropertyOwner
-        public object GetPropertyOwner(PropertyDescriptor pd) { return this; }
+        public object GetPropertyOwner(PropertyDescriptor pd) { return m_owner; }
         #endregion
         #region public method GetAttributes
         AttributeCollection ICustomTypeDescriptor.GetAttributes() { return TypeDescriptor.GetAttributes(this, true); }
@@ -91,6 +91,10 @@ namespace WELDEREX.Flow.Kernel
             }
             return coll;
         }
+        /// <summary>
+        /// method <c>GetProperties</c> returns the propertydescriptor collection of the target object, unfiltered.
+        /// </summary>
+        public PropertyDescriptorCollection GetProperties() { return GetProperties(null); }
         #endregion
         #region constructor PropertyWrapper
         /// <summary>
@@ -183,8 +187,8 @@ namespace WELDEREX.Flow.Kernel
                 {
                     if (trans.Source == transitionList.Name)
                     {
-                        var name = trans.NextId;
-                        // A NextId with no matching activity adds an entry whose Name is null.
+                        var name = trans.Sink;
+                        // A Sink with no matching activity adds an entry whose Name is null.
                         Activity act = new Activity();
                         foreach (var activity in transitionList.Owner.Activities)
                         {

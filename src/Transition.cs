@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using WELDEREX.Flow.Kernel.Enums;
 using WELDEREX.Flow.Kernel.Interface;
-using WELDEREX.Flow.Kernel.Utils;
 using System.Runtime.Serialization;
 using System.Xml.Serialization;
 using System.Text.Json.Serialization;

@@ -6,7 +6,8 @@ using System.Xml.Serialization;
 namespace WELDEREX.Flow.Kernel
 {
     /// <summary>
-    /// Holds only the builder reference; adds no checks for duplicate or null transitions.
+    /// Joins each transition taken in to its builder; adds no checks for duplicate or null
+    /// transitions.
     /// </summary>
     [Serializable]
 	public class TransitionCollection : Collection<Transition>
@@ -22,6 +23,37 @@ namespace WELDEREX.Flow.Kernel
         public TransitionCollection(ProcessflowBuilder owner)
         {
             this.owner = owner;
+        }
+
+        protected override void InsertItem(int index, Transition item)
+        {
+            joinOwner(item);
+            base.InsertItem(index, item);
+        }
+        protected override void SetItem(int index, Transition item)
+        {
+            joinOwner(item);
+            base.SetItem(index, item);
+        }
+
+        /// <summary>
+        /// Joins a transition taken in to the owning builder and to the activities its Source and
+        /// Sink name, the root standing for the flow's own name; a name not found leaves that end
+        /// null. A collection without a builder leaves the transition as is.
+        /// </summary>
+        private void joinOwner(Transition item)
+        {
+            if (owner != null)
+            {
+                item.Owner = owner;
+                item.Builder = owner;
+                item.InitActivity(findActivity(item.Source), findActivity(item.Sink));
+            }
+        }
+
+        private Activity findActivity(string name)
+        {
+            return owner.Activities[name] ?? (owner.Root.Name == name ? owner.Root : null);
         }
     }
 }

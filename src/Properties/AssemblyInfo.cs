@@ -1,0 +1,3 @@
+using WELDEREX.Flow.Kernel;
+
+[assembly: ProcessflowExtention]
