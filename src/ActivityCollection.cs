@@ -54,6 +54,10 @@ namespace WELDEREX.Flow.Kernel
             base.SetItem(index, item);
         }
 
+        /// <summary>
+        /// Refuses an activity whose Name another activity here already has; unnamed activities
+        /// are left to Validate.
+        /// </summary>
         private void checkDuplicate(Activity item)
         {
             if (!string.IsNullOrEmpty(item.Name) && this[item.Name] != null)
