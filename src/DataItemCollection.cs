@@ -153,9 +153,8 @@ namespace WELDEREX.Flow.Kernel
             {
                 if (ContainsKey(cCurrentTaskID))
                 {
-                    // Unboxing needs an int to be stored under this key; a stored null or another
-                    // type throws.
-                    return (int)this[cCurrentTaskID];
+                    // A stored null reads back as null; another type than int throws.
+                    return (int?)this[cCurrentTaskID];
                 }
                 return null;
             }
@@ -195,8 +194,8 @@ namespace WELDEREX.Flow.Kernel
             {
                 if (ContainsKey(cIsFlowEnded))
                 {
-                    // Same unboxing rule: a stored null or a non-bool throws.
-                    return (bool)this[cIsFlowEnded];
+                    // Same unboxing rule: a stored null reads back as null, a non-bool throws.
+                    return (bool?)this[cIsFlowEnded];
                 }
                 return null;
             }

@@ -238,9 +238,9 @@ namespace WELDEREX.Flow.Kernel
 
         public override int GetHashCode()
         {
-            // Throws if source or sink is null, which the parameterless constructor leaves them
-            // as. XOR also gives A->B and B->A the same hash.
-            return source.GetHashCode() ^ sink.GetHashCode();
+            // A null source or sink, as the parameterless constructor leaves them, hashes as 0.
+            // XOR also gives A->B and B->A the same hash.
+            return (source?.GetHashCode() ?? 0) ^ (sink?.GetHashCode() ?? 0);
         }
 
         public static bool operator ==(Transition x, Transition y)

@@ -57,6 +57,13 @@ namespace WELDEREX.Flow.Kernel.Tests
             await step.Compensate(CompensateSource.Cancel, args);
             Assert.Equal(CompensateSource.Cancel, compensated.Source);
             Assert.Same(args.DataItems, compensated.DataItems);
+
+            args.DataItems.CurrentTaskID = null;
+            args.DataItems.IsFlowEnded = null;
+            Assert.Null(compensated.DataItems.CurrentTaskID);
+            Assert.Null(compensated.DataItems.IsFlowEnded);
+            args.DataItems.CurrentTaskID = 7;
+            Assert.Equal(7, compensated.DataItems.CurrentTaskID);
         }
     }
 }
