@@ -91,9 +91,7 @@ namespace WELDEREX.Flow.Kernel
         [Browsable(false),XmlIgnore,JsonIgnore]
         public virtual IActivityRow From
         {
-            // Casts the stored Activity to IActivityRow; an Activity that doesn't implement it
-            // throws here.
-            get { return (IActivityRow)from; }
+            get { return from; }
         }
 
         /// <summary>
@@ -102,7 +100,7 @@ namespace WELDEREX.Flow.Kernel
         [Browsable(false), XmlIgnore,JsonIgnore]
         public virtual IActivityRow To
         {
-            get { return (IActivityRow)to; }
+            get { return to; }
         }
 
         /// <summary>
