@@ -271,12 +271,11 @@ namespace WELDEREX.Flow.Kernel
             //执行进入事件
             if (OnEnterAsync != null)
             {
-                foreach (var nextCondition in OnEnterAsync.GetInvocationList())
+                foreach (var handler in OnEnterAsync.GetInvocationList())
                 {
                     // DynamicInvoke needs each handler to return a Task; a null return puts null
                     // into the WhenAll array, which then throws.
-                    var task = (Task)nextCondition.DynamicInvoke(this, args);
-                    list.Add(task);
+                    list.Add((Task)handler.DynamicInvoke(this, args));
                 }
             }
             return Task.WhenAll(list.ToArray());
@@ -290,10 +289,9 @@ namespace WELDEREX.Flow.Kernel
             //执行运行事件
             if (OnExecuteAsync != null)
             {
-                foreach (var nextCondition in OnExecuteAsync.GetInvocationList())
+                foreach (var handler in OnExecuteAsync.GetInvocationList())
                 {
-                    var task = (Task)nextCondition.DynamicInvoke(this, args);
-                    list.Add(task);
+                    list.Add((Task)handler.DynamicInvoke(this, args));
                 }
             }
             return Task.WhenAll(list.ToArray());
@@ -307,10 +305,9 @@ namespace WELDEREX.Flow.Kernel
             //执行退出事件
             if (OnExitAsync != null)
             {
-                foreach (var nextCondition in OnExitAsync.GetInvocationList())
+                foreach (var handler in OnExitAsync.GetInvocationList())
                 {
-                    var task = (Task)nextCondition.DynamicInvoke(this, args);
-                    list.Add(task);
+                    list.Add((Task)handler.DynamicInvoke(this, args));
                 }
             }
             return Task.WhenAll(list.ToArray());
@@ -331,10 +328,9 @@ namespace WELDEREX.Flow.Kernel
             //执行补偿事件
             if (OnCompensateAsync != null)
             {
-                foreach (var nextCondition in OnCompensateAsync.GetInvocationList())
+                foreach (var handler in OnCompensateAsync.GetInvocationList())
                 {
-                    var task = (Task)nextCondition.DynamicInvoke(this, compensateArgs);
-                    list.Add(task);
+                    list.Add((Task)handler.DynamicInvoke(this, compensateArgs));
                 }
             }
             return Task.WhenAll(list.ToArray());
@@ -358,10 +354,9 @@ namespace WELDEREX.Flow.Kernel
             //执行补偿事件
             if (OnCompensateAsync != null)
             {
-                foreach (var nextCondition in OnCompensateAsync.GetInvocationList())
+                foreach (var handler in OnCompensateAsync.GetInvocationList())
                 {
-                    var task = (Task)nextCondition.DynamicInvoke(this, compensateArgs);
-                    list.Add(task);
+                    list.Add((Task)handler.DynamicInvoke(this, compensateArgs));
                 }
             }
             return Task.WhenAll(list.ToArray());
@@ -383,10 +378,9 @@ namespace WELDEREX.Flow.Kernel
             //执行运行事件
             if (QueryEnterAsync != null)
             {
-                foreach (var nextCondition in QueryEnterAsync.GetInvocationList())
+                foreach (var handler in QueryEnterAsync.GetInvocationList())
                 {
-                    var task = (Task<bool>)nextCondition.DynamicInvoke(this, e);
-                    var result = await task;
+                    var result = await (Task<bool>)handler.DynamicInvoke(this, e);
                     if (result == false)
                     {
                         return result;
@@ -408,10 +402,9 @@ namespace WELDEREX.Flow.Kernel
             //执行运行事件
             if (QueryExitAsync != null)
             {
-                foreach (var nextCondition in QueryExitAsync.GetInvocationList())
+                foreach (var handler in QueryExitAsync.GetInvocationList())
                 {
-                    var task = (Task<bool>)nextCondition.DynamicInvoke(this, e);
-                    var result = await task;
+                    var result = await (Task<bool>)handler.DynamicInvoke(this, e);
                     if (result == false)
                     {
                         return result;
