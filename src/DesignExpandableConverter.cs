@@ -20,7 +20,6 @@ namespace WELDEREX.Flow.Kernel
                 // A DesignAttribute Name starting with "@" is shown as written here; nothing in
                 // this wrapper localizes it.
                 DesignPropertyDescriptor d = new DesignPropertyDescriptor((PropertyDescriptor)p);
-                PropertyWrapper wrapper = new PropertyWrapper(value);
                 cols.Add(d);
             }
             return cols;
@@ -86,7 +85,6 @@ namespace WELDEREX.Flow.Kernel
             foreach (var p in col)
             {
                 DesignPropertyDescriptor d = new DesignPropertyDescriptor((PropertyDescriptor)p);
-                PropertyWrapper wrapper = new PropertyWrapper(m_owner);
                 coll.Add(d);
             }
             return coll;
@@ -181,16 +179,16 @@ namespace WELDEREX.Flow.Kernel
             //向活动节点添加转出线
             if (component is Activity && m_Descriptor.DisplayName == "离开转移")
             {
-                var transitionList = component as Activity;
+                var sourceActivity = component as Activity;
                 ActivityCollection list = new ActivityCollection();
-                foreach (var trans in transitionList.Owner.Transitions)
+                foreach (var trans in sourceActivity.Owner.Transitions)
                 {
-                    if (trans.Source == transitionList.Name)
+                    if (trans.Source == sourceActivity.Name)
                     {
                         var name = trans.Sink;
                         // A Sink with no matching activity adds an entry whose Name is null.
                         Activity act = new Activity();
-                        foreach (var activity in transitionList.Owner.Activities)
+                        foreach (var activity in sourceActivity.Owner.Activities)
                         {
                             if (name == activity.Name)
                             {
