@@ -33,8 +33,7 @@ namespace WELDEREX.Flow.Kernel
         {
             get
             {
-                IList<Activity> aList = Items;
-                foreach (Activity item in aList)
+                foreach (Activity item in Items)
                     if (item.Name == name)
                         return item;
                 return null;
