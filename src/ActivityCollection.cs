@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.ComponentModel.Design.Serialization;
 using System.Text.Json.Serialization;
 using System.Xml.Serialization;
